@@ -12,8 +12,8 @@ using Xunit;
 namespace DrawGeometryPrimitives2D.Tests
 {
     /// <summary>
-    /// Runs Game1 as Program does and feeds it input through SDL, one input per drawn frame, then
-    /// reads what each frame shows. Games are left undisposed: disposing one crashes the next.
+    /// Runs Game1 as Program does, reads what each frame shows and after each frame feeds one
+    /// input through SDL. Games are left undisposed: disposing one crashes the next.
     /// </summary>
     public class Game1Tests
     {
@@ -25,6 +25,7 @@ namespace DrawGeometryPrimitives2D.Tests
 
         const int Space = 32, SpaceScancode = 44, Escape = 27, EscapeScancode = 41, B = 98, BScancode = 5;
         const int ButtonA = 0, ButtonB = 1, ButtonBack = 4;
+        const int KeyDown = 0x300, KeyUp = 0x301;
 
         // Grid point (gx, gy) is back-buffer pixel (gx + 150, gy + 15). Each point lies on one shape only.
         static readonly (string Name, int X, int Y)[] Marks =
@@ -72,13 +73,13 @@ namespace DrawGeometryPrimitives2D.Tests
         {
             var sdlEvent = new byte[56];
             BitConverter.GetBytes(type).CopyTo(sdlEvent, 0);
-            sdlEvent[12] = (byte)(type == 0x300 ? 1 : 0);
+            sdlEvent[12] = (byte)(type == KeyDown ? 1 : 0);
             BitConverter.GetBytes(scancode).CopyTo(sdlEvent, 16);
             BitConverter.GetBytes(sym).CopyTo(sdlEvent, 20);
             SDL_PushEvent(sdlEvent);
         };
 
-        static Action[] KeyPress(int sym, int scancode) => new[] { Key(0x300, sym, scancode), Key(0x301, sym, scancode) };
+        static Action[] KeyPress(int sym, int scancode) => new[] { Key(KeyDown, sym, scancode), Key(KeyUp, sym, scancode) };
 
         static Action Button(int button, byte value) => () => SDL_JoystickSetVirtualButton(pad, button, value);
 
@@ -109,9 +110,8 @@ namespace DrawGeometryPrimitives2D.Tests
         static void StepsThroughShapes(Game1 game, Action[] next, Action[] other)
         {
             var inputs = new List<Action> { next[0], () => { }, () => { }, next[1] };
-            var expected = new List<string> { "triangle", "triangle", "triangle", "triangle" };
             inputs.AddRange(other);
-            expected.AddRange(new[] { "triangle", "triangle" });
+            var expected = Enumerable.Repeat(Order[0], inputs.Count).ToList();
             foreach (var shape in Order.Skip(1))
             {
                 inputs.AddRange(next);
@@ -120,6 +120,15 @@ namespace DrawGeometryPrimitives2D.Tests
             var frames = Run(game, inputs);
             Assert.Equal("line", Shape(frames[0]));
             Assert.Equal(expected, frames.Skip(1).Select(Shape));
+        }
+
+        // Holds an exit input over twenty frames, releasing it when the game has ended, which must
+        // be well before them.
+        static void ExitsOn(Game1 game, Action[] exit)
+        {
+            var frames = Run(game, new[] { exit[0] }.Concat(Enumerable.Repeat<Action>(() => { }, 20)));
+            exit[1]();
+            Assert.True(frames.Count < 5);
         }
 
         [Fact]
@@ -150,16 +159,13 @@ namespace DrawGeometryPrimitives2D.Tests
         [Fact]
         public void EscapeExits()
         {
-            var frames = Run(new Game1(), new[] { Key(0x300, Escape, EscapeScancode) }.Concat(Enumerable.Repeat<Action>(() => { }, 20)));
-            Assert.True(frames.Count < 5);
+            ExitsOn(new Game1(), KeyPress(Escape, EscapeScancode));
         }
 
         [Fact]
         public void GamePadBackExits()
         {
-            var frames = Run(NewGameWithPad(), new[] { Button(ButtonBack, 1) }.Concat(Enumerable.Repeat<Action>(() => { }, 20)));
-            SDL_JoystickSetVirtualButton(pad, ButtonBack, 0);
-            Assert.True(frames.Count < 5);
+            ExitsOn(NewGameWithPad(), ButtonPress(ButtonBack));
         }
     }
 }
