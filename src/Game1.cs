@@ -172,8 +172,7 @@ namespace DrawGeometryPrimitives2D
             hexagonIndices[20] = 74; hexagonIndices[21] = 74;
             hexagonIndices[22] = 56; hexagonIndices[23] = 54;
             // The inner loop runs once, so the base offset is k * 6. With k = 1 the pattern moves
-            // one grid column to the right (+2 becomes +20 in position? no, +2 in index is two
-            // rows down).
+            // two rows down (+2 in index).
             for (int k = 0; k < 2; k++)
             {
                 for (int j = 0; j < 1; j++)
